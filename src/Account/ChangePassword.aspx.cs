@@ -12,5 +12,14 @@ namespace WebApplication1.Account
         protected void Page_Load(object sender, EventArgs e)
         {
         }
+
+        /// <summary>
+        /// Goes on to SuccessPageUrl once the password is changed: Mono's ChangePassword control
+        /// shows its own success view instead of redirecting there.
+        /// </summary>
+        protected void ChangeUserPassword_ChangedPassword(object sender, EventArgs e)
+        {
+            Response.Redirect(ChangeUserPassword.SuccessPageUrl);
+        }
     }
 }
