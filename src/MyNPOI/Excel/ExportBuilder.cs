@@ -60,6 +60,10 @@ namespace MyNPOI.Excel
                 return index;
             };
 
+            // The border is the sheet's: every header cell takes it, in one colour.
+            bool bordered = (string)root["borderstyle"] == "solid";
+            short border = bordered ? color((string)root["bordercolor"]) : (short)0;
+
             foreach (JToken head in root["head"])
             {
                 int[] region = Array.ConvertAll(((string)head["cellregion"]).Split(','), int.Parse);
@@ -87,9 +91,8 @@ namespace MyNPOI.Excel
                     style.FillForegroundColor = color((string)head["bgcolor"]);
                     style.FillPattern = FillPattern.SolidForeground;
                 }
-                if ((string)root["borderstyle"] == "solid")
+                if (bordered)
                 {
-                    short border = color((string)root["bordercolor"]);
                     style.BorderTop = style.BorderBottom = style.BorderLeft = style.BorderRight = BorderStyle.Thin;
                     style.TopBorderColor = style.BottomBorderColor = style.LeftBorderColor = style.RightBorderColor = border;
                 }
