@@ -14,6 +14,11 @@ namespace WebApplication1.Tests
                 "$Email", userName + "@example.com", "$StepNextButtonButton", "Create User");
         }
 
+        private static string NewUserName()
+        {
+            return "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        }
+
         private static Browser LogIn(string userName, string password)
         {
             return new Browser().Open("/Account/Login.aspx?ReturnUrl=%2fAbout.aspx")
@@ -23,7 +28,7 @@ namespace WebApplication1.Tests
         [Fact]
         public void RegisteringSignsInAndGoesOnToTheLocalReturnUrl()
         {
-            string userName = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string userName = NewUserName();
             Browser browser = Register(new Browser().Open("/Account/Register.aspx?ReturnUrl=%2fAbout.aspx"), userName, "secret1");
 
             Assert.Equal("/About.aspx", browser.Url.AbsolutePath);
@@ -34,7 +39,7 @@ namespace WebApplication1.Tests
         [Fact]
         public void LogInNeedsTheRightPassword()
         {
-            string userName = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string userName = NewUserName();
             Register(new Browser().Open("/Account/Register.aspx"), userName, "secret1");
 
             Browser wrong = LogIn(userName, "secret2");
@@ -48,7 +53,7 @@ namespace WebApplication1.Tests
         [Fact]
         public void ChangePasswordAsksAnonymousVisitorsToLogInThenChangesThePassword()
         {
-            string userName = "u" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            string userName = NewUserName();
             Browser browser = new Browser().Open("/Account/ChangePassword.aspx");
             Assert.Equal("/Account/Login.aspx", browser.Url.AbsolutePath);
             string register = Regex.Match(browser.Html, "href=\"(Register.aspx[^\"]*)\">Register</a>").Groups[1].Value;
