@@ -26,12 +26,13 @@ namespace WebApplication1
                 .Column(dto => dto.HTYY.ToString())
                 .Column(dto => dto.ZXZX.ToString())
                 .Column(dto => dto.DHZX.ToString())
-                .Export(dtp, "用户投保信息.xls", TestAdvanceJson);
+                .Export(dtp, "用户投保信息.xls", TestCommomJson);
         }
 
 
         /// <summary>
-        /// A header one row tall with one cell per data column. Each cellregion reads first row,
+        /// The header used by the export: one row tall with one cell per data column, titled as
+        /// the columns are written. Each cellregion reads first row,
         /// last row, first column, last column, all counted from zero, so '0,0,1,1' covers only row
         /// 0, column 1. The width value given per cell replaces defaultwidth.
         /// </summary>
@@ -77,10 +78,10 @@ namespace WebApplication1
                                                                }";
 
         /// <summary>
-        /// The header used by the export is two rows tall (rowspan 2). Titles with cellregion
+        /// A header two rows tall (rowspan 2). Titles with cellregion
         /// '0,1,c,c' span both rows. '商机阶段' spans columns 2 to 7 and '商机关闭' spans 8 to 10 in row 0,
         /// and the six row-1 titles fill columns 2 to 7 below the first. The header runs to column
-        /// 11 but only five data columns are exported. The JSON uses single quotes, and at least
+        /// 11, past the five data columns. The JSON uses single quotes, and at least
         /// one object has a trailing comma, so the parser that reads it must accept both.
         /// </summary>
         private string TestAdvanceJson = @"{ 'root':{'rowspan':2,'sheetname':'按商机类型分类','defaultwidth':12,'defaultheight':35,'bordercolor':'#ED3C3C','borderstyle':'solid','head':[ {
