@@ -26,7 +26,7 @@ namespace WebApplication1
                 .Column(dto => dto.HTYY.ToString())
                 .Column(dto => dto.ZXZX.ToString())
                 .Column(dto => dto.DHZX.ToString())
-                .Export(dtp, "用户投保信息.xls", TestCommomJson);
+                .Export(sampleRows, "用户投保信息.xls", TestCommomJson);
         }
 
 
@@ -245,7 +245,7 @@ namespace WebApplication1
         /// Fixed sample rows for the export. Convert.ToDateTime parses each date with the server's
         /// current culture. Rows 1 and 3 have the same date.
         /// </summary>
-        public List<StatisticOpSourceDto> dtp = new List<StatisticOpSourceDto>()
+        public List<StatisticOpSourceDto> sampleRows = new List<StatisticOpSourceDto>()
         {
             new StatisticOpSourceDto()
             {
